@@ -156,11 +156,10 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Above the cap, velocity is cut to half the cap rather than clamped to it. With a cap of
-        // 10, a speed of 14 becomes 5.
+        // Above the cap, velocity is clamped to it. With a cap of 10, a speed of 14 becomes 10.
         if (rigidbody.velocity.sqrMagnitude > _maxVelocity * _maxVelocity)
         {
-            rigidbody.velocity = rigidbody.velocity.normalized * _maxVelocity * 0.5f;
+            rigidbody.velocity = rigidbody.velocity.normalized * _maxVelocity;
         }
         Move();
     }
