@@ -25,11 +25,13 @@ public class GameuiMenu : Menu {
 	}
     //Event
     public void ShowScrambleScreen() {
-
+        ResetView();
+        ShowMenu(containedMenus[0]);
     }
     //Event
     public void OnPhaseTwoStarted() {
-
+        ResetView();
+        ShowMenu(containedMenus[1]);
     }
     //Event
     public void OnGameEnd() {
