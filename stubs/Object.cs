@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!GetComponent(require.type))
@@ -123,7 +123,7 @@ namespace UnityEngine
             return component;
         }
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
