@@ -106,8 +106,8 @@ namespace UnityEngine
         private static void Each(string message)
         {
             var behaviours = Active<MonoBehaviour>().Where(b => b.enabled && b.awoken).ToList();
-            foreach (var behaviour in behaviours.Where(b => !b.started).ToList())
-                if (Runs(behaviour) && !behaviour.started)
+            foreach (var behaviour in behaviours)
+                if (!behaviour.started && Runs(behaviour))
                 {
                     behaviour.started = true;
                     Call(behaviour, "Start");
