@@ -100,7 +100,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Scene() => objects.Where(g => g.inScene);
 
-        private static IEnumerable<T> Active<T>() => Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
+        internal static IEnumerable<T> Active<T>() => Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
 
         // Start comes once, before a behaviour's first FixedUpdate or Update.
         private static void Each(string message)

@@ -63,8 +63,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Active<T>().ToArray();
     }
 
     public sealed class GameObject : Object
