@@ -15,7 +15,7 @@ public class InputTest : MonoBehaviour {
         // Always reads players 1 to 4, so input1 needs at least four Text entries. Axis and button
         // names end in the player number.
         for(int i = 0; i < 4; i++) {
-            input1[i].text = "1: " + Input.GetAxis(string.Format("Horizontal_{0}", i + 1)) +
+            input1[i].text = (i + 1) + ": " + Input.GetAxis(string.Format("Horizontal_{0}", i + 1)) +
             "," + Input.GetAxis(string.Format("Vertical_{0}", i + 1));
 
             if(Input.GetButton(string.Format("Eat_{0}", i + 1))) {

@@ -94,12 +94,18 @@ public class RadialGraph : MonoBehaviour
             for (int i = 0; i < set.points.Count; i++)
             {
                 // The curve is sampled at normalized time, 0 at start and approaching 1 at
-                // animTime.
-                graphContainer.transform.GetChild(i).GetComponent<Image>().fillAmount = Mathf.Lerp(0,targetFillAmounts[i],animationCurve.Evaluate(innerLerpTime / animTime));
+                // animTime. The sections are the last children: the old ones leave at frame end.
+                graphContainer.transform.GetChild(graphContainer.childCount - set.points.Count + i).GetComponent<Image>().fillAmount = Mathf.Lerp(0,targetFillAmounts[i],animationCurve.Evaluate(innerLerpTime / animTime));
             }
 
             yield return new WaitForFixedUpdate();
             innerLerpTime += Time.fixedDeltaTime;
+        }
+
+        // The loop stops short of normalized time 1, so the sections end at their targets here.
+        for (int i = 0; i < set.points.Count; i++)
+        {
+            graphContainer.transform.GetChild(graphContainer.childCount - set.points.Count + i).GetComponent<Image>().fillAmount = targetFillAmounts[i];
         }
     }
 }

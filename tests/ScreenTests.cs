@@ -82,7 +82,7 @@ public class ScreenTests : EngineTest
         Engine.Run(0.5f);
         Assert.Equal(new[] { 0.125f, 0.375f }, drawn.Select(section => MathF.Round(section.fillAmount, 3)));
         Engine.Run(0.6f);
-        Assert.InRange(drawn[1].fillAmount, 0.73f, 0.75f);
+        Assert.Equal(0.75f, drawn[1].fillAmount);
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class ScreenTests : EngineTest
         Input.SetAxis("Vertical_3", -1f);
         Input.SetButton("Eat_2", true);
         Engine.Frame();
-        Assert.Equal("1: 0.5,-1", test.input1[2].text);
+        Assert.Equal("3: 0.5,-1", test.input1[2].text);
         Assert.Equal("1: 0,0", test.input1[0].text);
         Assert.Equal(new[] { Color.black, Color.green, Color.black, Color.black }, test.input1.Select(text => text.color));
     }
