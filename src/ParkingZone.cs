@@ -19,7 +19,6 @@ public class ParkingZone : MonoBehaviour
     {
         get
         {
-            //@Rule: Reject _CurrentParked if the transform is not a child of the anchor point
             if (_lastParked && _lastParked.transform.IsChildOf(_anchorPoint))
                 return _lastParked;
             
